@@ -85,8 +85,9 @@ namespace IxteVex
             {
                 var creds = GetCredentials();
                 var credentailsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
-                var cloneOptions = new CloneOptions { IsBare = false, CredentialsProvider = credentailsProvider };
-                cloneOptions.CertificateCheck = (certificate, valid, host) => valid;
+                var cloneOptions = new CloneOptions { IsBare = false };
+                cloneOptions.FetchOptions.CredentialsProvider = credentailsProvider;
+                cloneOptions.FetchOptions.CertificateCheck = (certificate, valid, host) => valid;
                 // Clone returns the path of the new repository, which Initialize then opens.
                 // Initialize swallows its own failures, so check IsCorrect after a successful
                 // return.
