@@ -44,12 +44,12 @@ namespace IxteVex
         }
         public void Show()
         {
-            if (Value.Trim().Length != 0) MessageBox.Show(Value, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if ((Value ?? "").Trim().Length != 0) MessageBox.Show(Value, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public void ShowExit()
         {
-            if (Value.Trim().Length != 0) MessageBox.Show(Value, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if ((Value ?? "").Trim().Length != 0) MessageBox.Show(Value, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             // Ends the process with exit code 1 once the box closes, even when there is no message
             // to show.
             Environment.Exit(1);
