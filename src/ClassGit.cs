@@ -113,16 +113,16 @@ namespace IxteVex
             {
                 creds = new UsernamePasswordCredentials()
                 {
-                    Username = Program.cSetting.GetString64("Login1", ""),
-                    Password = Program.cSetting.Decrypt("Password1", ""),
+                    Username = Program.cSetting.GetString64("Login1"),
+                    Password = Program.cSetting.Decrypt("Password1"),
                 };                
             }
             if (Program.cSetting.GetBoolean("IsAuthLoginToken", false))
             {
                 creds = new UsernamePasswordCredentials()
                 {
-                    Username = Program.cSetting.GetString64("Login2", ""),
-                    Password = Program.cSetting.GetString64("Token2", ""),
+                    Username = Program.cSetting.GetString64("Login2"),
+                    Password = Program.cSetting.GetString64("Token2"),
                 };
             } 
               
