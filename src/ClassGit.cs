@@ -163,7 +163,9 @@ namespace IxteVex
                 Signature signature = cfg.BuildSignature(DateTimeOffset.Now);
                 if (signature == null) signature = new Signature("Repo Assistant", "assistant@mail.example", DateTimeOffset.Now);
                 // Commits only what is already staged. With nothing staged, LibGit2Sharp refuses
-                // the commit and the error is returned.
+                // the commit and the error is returned. Reading the status first reloads the index,
+                // which is staged outside this program while the repository stays open.
+                Repo.RetrieveStatus();
                 Repo.Commit(message, signature, signature);
 
                 return new Error();
