@@ -29,9 +29,9 @@ namespace IxteVex
 
                 try
                 {
-                    // Tries UTF-8 first. If parsing throws, it retries with the system ANSI code
-                    // page.
-                    Setting = parser.ReadFile(Program.FileSetting, Encoding.UTF8);
+                    // Tries UTF-8 first, which throws on bytes that are not UTF-8. If reading or
+                    // parsing throws, it retries with the system ANSI code page.
+                    Setting = parser.ReadFile(Program.FileSetting, new UTF8Encoding(false, true));
                 }
                 catch
                 {
@@ -41,12 +41,13 @@ namespace IxteVex
             catch
             {
                 // If the file cannot be created or read, empty settings keep the getters from
-                // hitting a null Setting.
+                // hitting a null Setting, and the file is left as it is.
                 Setting = new IniData();
+                return;
             }
 
-            // ApplySetting only saves, so every load rewrites the file as UTF-8, including one
-            // read with the fallback encoding.
+            // ApplySetting only saves, so every load that reads the file rewrites it as UTF-8,
+            // including one read with the fallback encoding.
             ApplySetting();
         }
         public void SaveSetting()

@@ -54,6 +54,12 @@ namespace IxteVex.Tests
             Assert.Equal(Point.Empty, setting.GetPoint("Missing"));
             setting.SetString("Size", "wide");
             Assert.Equal(Size.Empty, setting.GetSize("Size"));
+
+            // A file that does not parse is not read, and is left as it is.
+            string unreadable = "[Main]\nLogin1=dXNlcg==\nnot a setting\n";
+            File.WriteAllText(Program.FileSetting, unreadable);
+            setting.LoadSetting();
+            Assert.Equal(unreadable, File.ReadAllText(Program.FileSetting));
         }
     }
 }
