@@ -68,7 +68,7 @@ namespace IxteVex
                 // An empty path leaves no repository, so IsCorrect stays false.
                 if (string.IsNullOrEmpty(repoPath)) return;
                 // If anything below throws, even writing the ignore file, the repository is
-                // dropped and IsCorrect turns false.
+                // released and IsCorrect turns false.
                 _repo = new Repository(repoPath);
 
                 // An existing .gitignore is never overwritten.
@@ -77,7 +77,7 @@ namespace IxteVex
                     File.WriteAllText(FileGitIgnore, string.Join(Environment.NewLine, gitignore), Encoding.Default);
                 }
             }
-            catch { _repo = null; }
+            catch { Dispose(); }
         }
         internal Error CloneRepo(string url, string folder)
         {
