@@ -84,9 +84,9 @@ namespace IxteVex
             try
             {
                 var creds = GetCredentials();
-                var credentailsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
+                var credentialsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
                 var cloneOptions = new CloneOptions { IsBare = false };
-                cloneOptions.FetchOptions.CredentialsProvider = credentailsProvider;
+                cloneOptions.FetchOptions.CredentialsProvider = credentialsProvider;
                 cloneOptions.FetchOptions.CertificateCheck = (certificate, valid, host) => valid;
                 // Clone returns the path of the new repository, which Initialize then opens.
                 // Initialize swallows its own failures, so check IsCorrect after a successful
@@ -136,10 +136,10 @@ namespace IxteVex
                 Error res = FetchRepo();
                 if (res.YesError) return res;
                 var creds = GetCredentials();
-                var credentailsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
+                var credentialsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
                 var options = new PushOptions
                 {
-                    CredentialsProvider = credentailsProvider
+                    CredentialsProvider = credentialsProvider
                 };
                 options.CertificateCheck = (certificate, valid, host) => valid;
 
@@ -180,10 +180,10 @@ namespace IxteVex
                 if (res.YesError) return res;
 
                 var creds = GetCredentials();
-                var credentailsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
+                var credentialsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
                 var pullOptions = new PullOptions()
                 {
-                    FetchOptions = new FetchOptions { CredentialsProvider = credentailsProvider },
+                    FetchOptions = new FetchOptions { CredentialsProvider = credentialsProvider },
                     MergeOptions = new MergeOptions()
                 };
                 pullOptions.FetchOptions.CertificateCheck = (certificate, valid, host) => valid;
@@ -204,8 +204,8 @@ namespace IxteVex
             try
             {
                 var creds = GetCredentials();
-                var credentailsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
-                var options = new FetchOptions { CredentialsProvider = credentailsProvider };
+                var credentialsProvider = new CredentialsHandler((_url, _user, _cred) => creds);
+                var options = new FetchOptions { CredentialsProvider = credentialsProvider };
                 options.CertificateCheck = (certificate, valid, host) => valid;
 
                 var branch = Repo.Head;
