@@ -33,7 +33,7 @@ namespace IxteVex
             Caption = "IxteVex";
             // An empty message means success, so new Error("") is not an error. The message must
             // not be null.
-            _YesError = (_Value.Length == 0 ? false : true);
+            _YesError = _Value.Length != 0;
         }
         public Error(Exception ex)
         {

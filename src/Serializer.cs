@@ -44,8 +44,7 @@ namespace IxteVex
                     // Flushing before ToArray ensures the buffered tail of the XML is in the
                     // stream.
                     output.Flush();
-                    byte[] result = memoryStream.ToArray();
-                    return result;
+                    return memoryStream.ToArray();
                 }
             }
         }
